@@ -4,7 +4,6 @@ using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Safety;
 using DRAVEVIO.Robotics.Tps.Resources;
 using DRAVEVIO.Robotics.Tps.Taf;
-using DRAVEVIO.Robotics.Math;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
 using DRAVEVIO.Robotics.Helper;
 using DRAVEVIO.Robotics.Dcl;

@@ -10,6 +10,7 @@ namespace TpsViewSafeMovePro
 	{
 		OK = 1,
 		Violation = 2,
-		Error = 4
+		Error = 4,
+		Unknown = 8
 	}
 }

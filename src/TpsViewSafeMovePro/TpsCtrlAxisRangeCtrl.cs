@@ -521,9 +521,9 @@ namespace TpsViewSafeMovePro
 						Enabled = false;
 						return;
 					}
-					// The check on the range uses the stored value, not the new one. Steps under
-					// 0.02 are ignored, but the slider color is still refreshed.
-					if(!_bActivated || Math.Abs(_dblValue - value) < 0.02 || _dblValue > _dblMaxValue || _dblValue < _dblMinValue)
+					// A new value outside the range, or a step under 0.02, is ignored, but the
+					// slider color is still refreshed.
+					if(!_bActivated || Math.Abs(_dblValue - value) < 0.02 || value > _dblMaxValue || value < _dblMinValue)
 					{
 						UpdatePositionSlider();
 						return;
@@ -917,9 +917,9 @@ namespace TpsViewSafeMovePro
 					value = _dblMaxValue;
 				}
 
-				// Adding |min| only gives the offset from the minimum when the minimum is <= 0.
-				// With -180..180, a value of 0 maps to frame.Left + 180 * scale.
-				return panRangeFrame.Left + Convert.ToInt32((System.Math.Abs(_dblMinValue) + value) * _dblScaleFactor);
+				// The offset is measured from the minimum. With -180..180, a value of 0 maps to
+				// frame.Left + 180 * scale.
+				return panRangeFrame.Left + Convert.ToInt32((value - _dblMinValue) * _dblScaleFactor);
 			}
 			catch(Exception exc)
 			{

@@ -21,7 +21,7 @@ namespace TpsViewSafeMovePro
 		ResourceBaseName="TpsViewSafeMovePro.strings")]
 	[Tac(DRAVEVIO.Robotics.Taf.Base.TacContainerType.SteeringPanel, "DRAVEVIO_MENU_TITLE_TEXT",
 		 "SafeMove.png", StartupMode=DRAVEVIO.Robotics.Taf.Base.TacStartupMode.OnRequest)]
-	public class TpsViewSafeMovePro : TpsForm, ITpsViewSetup
+	public class TpsViewSafeMovePro : TpsForm, ITpsViewSetup, ITpsViewActivation
 	{
 		#region Constructor, Dispose
 

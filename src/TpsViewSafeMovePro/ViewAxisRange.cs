@@ -1,7 +1,6 @@
 using DRAVEVIO.Robotics.Controllers;
 using DRAVEVIO.Robotics.Controllers.RapidDomain;
 using DRAVEVIO.Robotics.Dcl;
-using DRAVEVIO.Robotics.Dcl.FileSystem;
 using DRAVEVIO.Robotics.GTPU.Windows.Forms;
 using DRAVEVIO.Robotics.Helper;
 using DRAVEVIO.Robotics.Safety;
@@ -283,7 +282,7 @@ namespace TpsViewSafeMovePro
                 {
                     if (extraxis.Joint.JointId == jointId)
                     {
-                        return extraxis.Joint.Transmission.RotatingMove ? TransmissionType.Rotating : TransmissionType.Linear;
+                        return extraxis.Joint.Transmission.RotatingMove ? TransmissionType.Rotating : TransmissionType.Track;
                     }
                 }
             }

@@ -589,10 +589,11 @@ namespace TpsViewSafeMovePro
                 _lblLastViolation.Text = _driveModuleMgr.GetViolationName(_driveModuleMgr.LastViolatedSupervisionStatus.LastSafetyViolation);
 				UpdateActiveTool();
 
-				// Only a speed violation selects the violated zones and enables "show violated
-				// zone". Every other type clears the violation text and disables that item.
+				// Only a tool position (zone) violation selects the violated zones and enables
+				// "show violated zone". Every other type clears the violation text and disables
+				// that item.
 				if (_driveModuleMgr.LastViolatedSupervisionStatus != null &&
-					_driveModuleMgr.LastViolatedSupervisionStatus.LastSafetyViolation.LastViolationType ==  SupervisionType.Speed)
+					_driveModuleMgr.LastViolatedSupervisionStatus.LastSafetyViolation.LastViolationType ==  SupervisionType.ToolPosition)
 				{
 					// Add button for showing last violated zone
 					_mnuShowViolatedZone.Enabled = true;

@@ -77,14 +77,14 @@ namespace DRAVEVIO.Robotics.Drawing2D
                     _vtxPolygonUpper = new List<Vector>(_vtxPolygonLower.Count);
                 }
 
-                if (this.Transform.Plane != _clippingPlane || this.Transform.Depth3D != _vtxClippingLimit
+                if (Transform.Plane != _clippingPlane || Transform.Depth3D != _vtxClippingLimit
                         || _vtxWorldPoints[0] != _vtxFirstPoint)
                 {
-                    _clippingPlane = this.Transform.Plane;
+                    _clippingPlane = Transform.Plane;
                     _vtxClippingLimit = Transform.Depth3D;
                     _vtxFirstPoint = _vtxWorldPoints[0];
                     // Planes other than these four leave the previous clipped lists in place.
-                    switch (this.Transform.Plane)
+                    switch (Transform.Plane)
                     {
                         case DrawingPlane.XZ:
                             XZclipping();
@@ -118,7 +118,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
             try
             {
                 // The XY view always uses colour 0.
-                if (this.Transform.Plane != DrawingPlane.XY && _vtxPolygonUpper != null)
+                if (Transform.Plane != DrawingPlane.XY && _vtxPolygonUpper != null)
                 {
                     Vector dir;
                     if (index == _vtxPolygonUpper.Count - 1)
@@ -136,8 +136,8 @@ namespace DRAVEVIO.Robotics.Drawing2D
                     }
                     else
                     {
-                        if (this.Transform.Plane == DrawingPlane.XZ ||
-                            this.Transform.Plane == DrawingPlane.XZR)
+                        if (Transform.Plane == DrawingPlane.XZ ||
+                            Transform.Plane == DrawingPlane.XZR)
                         {
                             // The XZ and YZ views map the sign of the slope the other way round,
                             // so that the shading stays the same when the view axis is turned.
@@ -484,16 +484,16 @@ namespace DRAVEVIO.Robotics.Drawing2D
             {
                 if (this.Visible)
                 {
-                    if (this.Transform.Plane == DrawingPlane.XY)
+                    if (Transform.Plane == DrawingPlane.XY)
                     {
                         // Records the XY state so that going back to a side view counts as a
                         // change and forces clipping again.
                         if (_clippingPlane != DrawingPlane.XY)
                         {
-                            _clippingPlane = this.Transform.Plane;
+                            _clippingPlane = Transform.Plane;
                             _vtxClippingLimit = Transform.Depth3D;
                         }
-                        System.Drawing.Point[] pnt = this.Transform.GetScreenPoints(_vtxWorldPoints);
+                        System.Drawing.Point[] pnt = Transform.GetScreenPoints(_vtxWorldPoints);
                         SetBrushColor(0); // set color index to 0 in xy plane
                         DrawPolygon(g, pnt);
                     }
@@ -575,7 +575,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                     Transform.SetViewLimits(_vtxWorldPoints[n]);
                 }
                 // Also includes the lowered base point, so that the band's bottom stays in view.
-                this.Transform.SetViewLimits(new Vector(this._vtxWorldPoints[0].X, this._vtxWorldPoints[0].Y,
+                Transform.SetViewLimits(new Vector(this._vtxWorldPoints[0].X, this._vtxWorldPoints[0].Y,
                                                         this._dblPolygonLowerHeight));
             }
             catch (Exception exc)

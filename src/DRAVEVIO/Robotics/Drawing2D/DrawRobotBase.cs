@@ -143,13 +143,13 @@ namespace DRAVEVIO.Robotics.Drawing2D
             {
               // Footprint width in pixels. Below 8 px only the footprint is drawn. Example: radius
               // 200 at scale 0.01 gives 4 px, which is skipped.
-              double dblPx = _dblLength * this.Transform.ScaleFactor;
+              double dblPx = _dblLength * Transform.ScaleFactor;
               if (dblPx < 8.0)
               {
                 return;
               }
 
-              if (this.Transform.Plane == DrawingPlane.XY)
+              if (Transform.Plane == DrawingPlane.XY)
               {
                   _pen.Color = System.Drawing.Color.Black;
                   _pen.DashStyle = DashStyle.Dash;
@@ -170,7 +170,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 _pen.Width = 2f;
                 DrawLine(g, _pen, Transform.GetScreenPoint(_vtxMidLines[4]), Transform.GetScreenPoint(_vtxMidLines[5]));
               }
-              System.Drawing.Point[] axes = this.Transform.GetScreenPoints(this._vtxBaseFrame);
+              System.Drawing.Point[] axes = Transform.GetScreenPoints(this._vtxBaseFrame);
               // Axes are drawn only above 25 px: X red, Y green, Z blue.
               if (dblPx > 25.0)
               {
