@@ -19,7 +19,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
         private readonly Label _titleBar = new Label
         {
-            BackColor = SystemColors.ActiveCaption, ForeColor = SystemColors.ActiveCaptionText,
+            BackColor = Color.LightSteelBlue, ForeColor = Color.Black,
             TextAlign = ContentAlignment.MiddleLeft, Font = TpsFont.Font12b
         };
         private readonly MenuBar _menuBar;

@@ -26,11 +26,7 @@ namespace TpsViewSafeMovePro.Tests
         /// <summary>A null text leaves that file out.</summary>
         public Pendant(string config, string controller)
         {
-            SystemPath = Path.Combine(Path.GetTempPath(), "tpsview-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(SystemPath, "internal/options/sc"));
-            if (config != null) File.WriteAllText(Path.Combine(SystemPath, "internal/options/sc/sc_cfg.xml"), config);
-            if (controller != null) WriteController(controller);
-            Environment.SetEnvironmentVariable("CONTROLLER_SYSTEM_PATH", SystemPath);
+            SystemPath = WriteSystem(config, controller);
             _dialogCloser.Tick += delegate
             {
                 foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
@@ -56,6 +52,17 @@ namespace TpsViewSafeMovePro.Tests
         /// <summary>Captions of the message boxes shown, in order.</summary>
         public List<string> Dialogs { get; } = new List<string>();
         public DialogResult Answer { get; set; } = DialogResult.OK;
+
+        /// <summary>Writes a controller system folder and points the controller at it.</summary>
+        public static string WriteSystem(string config, string controller)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "tpsview-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(path, "internal/options/sc"));
+            if (config != null) File.WriteAllText(Path.Combine(path, "internal/options/sc/sc_cfg.xml"), config);
+            if (controller != null) File.WriteAllText(Path.Combine(path, "controller.xml"), controller);
+            Environment.SetEnvironmentVariable("CONTROLLER_SYSTEM_PATH", path);
+            return path;
+        }
 
         public void WriteController(string xml)
         {
