@@ -218,18 +218,23 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             DoubleBuffered = true;
         }
 
+        /// <summary>Items from the left in order; items docked to the right, in order, at the right end.</summary>
         private Rectangle[] Cells()
         {
             int count = _menu.MenuItems.Count, left = 0, right = Width;
             Rectangle[] cells = new Rectangle[count];
             for (int i = 0; i < count; i++)
             {
+                if (_menu.MenuItems[i].DockToRight) right -= Math.Min(_menu.MenuItems[i].Width, Width / Math.Max(count, 5));
+            }
+            for (int i = 0; i < count; i++)
+            {
                 MenuItem item = _menu.MenuItems[i];
                 int width = Math.Min(item.Width, Width / Math.Max(count, 5));
                 if (item.DockToRight)
                 {
-                    right -= width;
                     cells[i] = new Rectangle(right, 0, width, Height);
+                    right += width;
                 }
                 else
                 {

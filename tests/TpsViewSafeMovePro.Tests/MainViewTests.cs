@@ -120,7 +120,7 @@ namespace TpsViewSafeMovePro.Tests
                 using (Pendant p = new Pendant(null, SampleController))
                 {
                     Assert.Equal(new[] { "Warning" }, p.Dialogs.ToArray());
-                    Assert.Equal(0, Tabs(p).TabPages.Count);
+                    Assert.Empty(Tabs(p).TabPages);
                     Assert.False(Get<Button>(p.View, "_btnSZConfig").Enabled);
                 }
             });
@@ -134,7 +134,7 @@ namespace TpsViewSafeMovePro.Tests
                 using (Pendant p = new Pendant("<SafetyConfiguration/>", SampleController))
                 {
                     Assert.Equal(new[] { "Warning" }, p.Dialogs.ToArray());
-                    Assert.Equal(0, Tabs(p).TabPages.Count);
+                    Assert.Empty(Tabs(p).TabPages);
                 }
             });
         }
