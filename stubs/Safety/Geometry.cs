@@ -21,7 +21,7 @@ namespace DRAVEVIO.Robotics.Safety
 
         public static Vector Empty { get { return new Vector(0, 0, 0); } }
 
-        public double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
+        internal double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
 
         public static Vector Invert(Vector v) { return new Vector(-v.X, -v.Y, -v.Z); }
 
@@ -38,12 +38,12 @@ namespace DRAVEVIO.Robotics.Safety
             Z *= factor;
         }
 
-        public static Vector Cross(Vector a, Vector b)
+        internal static Vector Cross(Vector a, Vector b)
         {
             return new Vector(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
         }
 
-        public static double Dot(Vector a, Vector b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
+        internal static double Dot(Vector a, Vector b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
 
         public static Vector operator +(Vector a, Vector b) { return new Vector(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector operator -(Vector a, Vector b) { return new Vector(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
@@ -105,7 +105,7 @@ namespace DRAVEVIO.Robotics.Safety
             get { return (Q1 == 0 && Q2 == 0 && Q3 == 0 && Q4 == 0) ? new Quaternion(1, 0, 0, 0) : this; }
         }
 
-        public Vector Rotate(Vector v)
+        internal Vector Rotate(Vector v)
         {
             Quaternion q = Unit;
             Vector u = new Vector(q.Q2, q.Q3, q.Q4);
