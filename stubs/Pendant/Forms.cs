@@ -222,15 +222,16 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         private Rectangle[] Cells()
         {
             int count = _menu.MenuItems.Count, left = 0, right = Width;
+            Func<MenuItem, int> cellWidth = item => Math.Min(item.Width, Width / Math.Max(count, 5));
             Rectangle[] cells = new Rectangle[count];
-            for (int i = 0; i < count; i++)
+            foreach (MenuItem item in _menu.MenuItems)
             {
-                if (_menu.MenuItems[i].DockToRight) right -= Math.Min(_menu.MenuItems[i].Width, Width / Math.Max(count, 5));
+                if (item.DockToRight) right -= cellWidth(item);
             }
             for (int i = 0; i < count; i++)
             {
                 MenuItem item = _menu.MenuItems[i];
-                int width = Math.Min(item.Width, Width / Math.Max(count, 5));
+                int width = cellWidth(item);
                 if (item.DockToRight)
                 {
                     cells[i] = new Rectangle(right, 0, width, Height);

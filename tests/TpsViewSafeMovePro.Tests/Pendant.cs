@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -29,7 +30,7 @@ namespace TpsViewSafeMovePro.Tests
             SystemPath = WriteSystem(config, controller);
             _dialogCloser.Tick += delegate
             {
-                foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (form.Modal)
                     {
@@ -126,14 +127,6 @@ namespace TpsViewSafeMovePro.Tests
             thread.Start();
             thread.Join();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
-        }
-    }
-
-    internal static class FormCollectionExtensions
-    {
-        public static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form form in forms) yield return form;
         }
     }
 }
