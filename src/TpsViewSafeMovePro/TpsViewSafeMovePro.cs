@@ -709,8 +709,11 @@ namespace TpsViewSafeMovePro
 
 				// Initialize tab pages.
 				CreateDriveModuleTabPages();
-				// Track the selected drive module.
-				_currentDriveModuleManager = SelectedDriveModuleManager;	
+				// Track the selected drive module; SelectedDriveModuleManager throws without one.
+				if ( _safetyConfigurationManager.DriveModuleCount > 0 )
+				{
+					_currentDriveModuleManager = SelectedDriveModuleManager;
+				}
 				// The subscription is made here once; Activate adds it again, so each Activate
 				// must follow a Deactivate or the handler runs twice per violation.
 				if (_currentDriveModuleManager != null ) 

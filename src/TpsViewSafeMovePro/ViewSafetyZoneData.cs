@@ -209,7 +209,7 @@ namespace TpsViewSafeMovePro
         {
             _tabSafetyZoneData.Text = GRM.GetString("TXT_SAFEZONE_GENERALDATA");
             _tabSupervisionStatus.Text = GRM.GetString("TXT_SAFEZONE_CURRENT_SUPERVISION_STATUS");
-            _tabActiveTool.Text = GRM.GetString("TXT_SAFEZONE_VIOLATED_TOOL");
+            _tabActiveTool.Text = GRM.GetString("TXT_SAFEZONE_ACTIVE_TOOL");
             _grpToolPositionSupervisionStatus.Title = GRM.GetString("TXT_STATUS_TOOL_POS_SUP");
             _grpAxisPositionSupervisionStatus.Title = GRM.GetString("TXT_STATUS_AXIS_POS_SUP");
             _grpZoneDefinition.Title = GRM.GetString("TXT_SAFEZONE_DEFINITION");
@@ -327,9 +327,10 @@ namespace TpsViewSafeMovePro
         {
             try
             {
-                // If there is no active tool, neither the tab title nor the tool panel is changed.
-                // When a tool is violated, it is shown instead of the active tool.
-                if (_driveModuleMgr != null && _driveModuleMgr.ActiveTool != null)
+                // In config mode, or if there is no active tool, neither the tab title nor the
+                // tool panel is changed. When a tool is violated, it is shown instead of the
+                // active tool.
+                if (!_configMode && _driveModuleMgr != null && _driveModuleMgr.ActiveTool != null)
                 {
                     Tool t = _driveModuleMgr.ActiveTool;
                     string s = string.Format("{0} {1}", GRM.GetString("TXT_SAFEZONE_ACTIVE_TOOL"), t.Id);
@@ -342,9 +343,7 @@ namespace TpsViewSafeMovePro
 
                     _tabActiveTool.Text = s;
 
-                    // _panToolData is only created when not in config mode. The caller's
-                    // _driveModuleMgr check stands in front of this line, but in config mode this
-                    // line would throw into the catch.
+                    // _panToolData is only created when not in config mode.
                     _panToolData.Tool = t;
                 }
             }

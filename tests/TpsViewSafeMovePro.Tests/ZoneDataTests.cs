@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using DRAVEVIO.Robotics.Dcl.Alg;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
@@ -37,6 +39,21 @@ namespace TpsViewSafeMovePro.Tests
 
                     Click(view, "_mnuBack");
                     Assert.Null(Get<ViewSafetyZoneData>(p.View, "_frmSafetyZoneData"));
+
+                    // From the zone plan the screen opens in config mode, without the tool tab,
+                    // and steps through the zones with no error reported.
+                    Click(p.View, "_btnSZConfig");
+                    ViewSafetyZonesGraphic plan = Get<ViewSafetyZonesGraphic>(p.View, "_frmZoneViewer");
+                    StringWriter errors = new StringWriter();
+                    TextWriter stderr = Console.Error;
+                    Console.SetError(errors);
+                    try
+                    {
+                        Click(plan, "_mnuDetails");
+                        Click(Get<ViewSafetyZoneData>(plan, "_frmSafetyZoneData"), "_mnuNextZone");
+                    }
+                    finally { Console.SetError(stderr); }
+                    Assert.Equal("", errors.ToString());
                 }
             });
         }

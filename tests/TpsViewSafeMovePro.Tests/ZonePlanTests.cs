@@ -82,6 +82,15 @@ namespace TpsViewSafeMovePro.Tests
                     List<MenuItem> zones = Get<List<MenuItem>>(view, "_mnuZoneList");
                     Assert.Equal(new[] { true, false, false }, zones.ConvertAll(z => z.Checked).ToArray());
                 }
+
+                // A speed violation of a volume while no tool is active still opens the plan.
+                string speed = SampleController.Replace("<Status toolId=\"1\"", "<Status toolId=\"0\"")
+                    .Replace("type=\"ToolPosition\" supervisionId=\"1\" toolId=\"1\" ssv=\"0 0 0\"", "type=\"ToolSpeed\" supervisionId=\"1\" toolId=\"1\" ssv=\"1 0 0\"");
+                using (Pendant p = new Pendant(SampleConfig, speed))
+                {
+                    Assert.NotNull(Open(p, "_btnLastViolation"));
+                    Assert.Empty(p.Dialogs);
+                }
             });
         }
 

@@ -904,7 +904,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
 
         private object GetViolatingSsvGeometry()
         {
-            if (_driveModuleMgr == null ||
+            if (_driveModuleMgr == null || CurrentTool == null ||
                 _driveModuleMgr.LastViolatedSupervisionStatus == null ||
                 _driveModuleMgr.LastViolatedSupervisionStatus.LastSafetyViolation.LastViolationType != SupervisionType.SSV)
             {
