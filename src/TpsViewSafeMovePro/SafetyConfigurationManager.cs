@@ -69,8 +69,10 @@ namespace TpsViewSafeMovePro
             }
             catch (Exception ex)
             {
-                // Everything caught here is handed to ReThrowException, so the constructor still
-                // reports failure to its caller instead of returning a half-built object.
+                // What was built is released, then everything caught here is handed to
+                // ReThrowException, so the constructor still reports failure to its caller
+                // instead of returning a half-built object.
+                Dispose();
                 ExceptionHandler.ReThrowException(this, "SafetyConfigurationManager.ctor", ex);
             }
         }

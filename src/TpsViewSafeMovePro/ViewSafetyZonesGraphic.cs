@@ -586,7 +586,7 @@ namespace TpsViewSafeMovePro
                 }
 
                 // Update labels and menu
-                _lblLastViolation.Text = _driveModuleMgr.GetViolationName(_driveModuleMgr.LastViolatedSupervisionStatus.LastSafetyViolation);
+                _lblLastViolation.Text = _driveModuleMgr.GetViolationName(_driveModuleMgr.LastViolatedSupervisionStatus?.LastSafetyViolation);
 				UpdateActiveTool();
 
 				// Only a tool position (zone) violation selects the violated zones and enables

@@ -215,8 +215,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
         {
           try
           {
-            // Starts at 1, so _vtxLimits[0] does not widen the view.
-            for (int n = 1; n < _vtxLimits.Length; n++)
+            for (int n = 0; n < _vtxLimits.Length; n++)
             {
               Transform.SetViewLimits(_vtxLimits[n]);
             }

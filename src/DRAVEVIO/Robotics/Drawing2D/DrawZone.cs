@@ -621,9 +621,8 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 // Initialize the last edge
                 edgeVector[_vtxWorldPoints.Count - 1] = (Vector)_vtxWorldPoints[0] - (Vector)_vtxWorldPoints[_vtxWorldPoints.Count - 1];
                 // While calculating find the largest distance edge along the X-axis
-                double dblEdgeValueX = edgeVector[_vtxWorldPoints.Count - 1].X;
-                // The edge from the last vertex back to the first is the starting candidate, so
-                // its signed X is compared, not its absolute value.
+                double dblEdgeValueX = System.Math.Abs(edgeVector[_vtxWorldPoints.Count - 1].X);
+                // The edge from the last vertex back to the first is the starting candidate.
                 int intLargestXIndex = _vtxWorldPoints.Count-1;
 
                 for (int i = 0; i < _vtxWorldPoints.Count-1; i++)

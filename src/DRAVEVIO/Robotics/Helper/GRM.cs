@@ -215,6 +215,10 @@ namespace DRAVEVIO.Robotics.Helper
                 // On failure the unchanged background is returned instead of the combined copy.
                 return background;
             }
+            finally
+            {
+                ia.Dispose();
+            }
         }
 
         /// <summary>
@@ -245,6 +249,10 @@ namespace DRAVEVIO.Robotics.Helper
                 // On failure the original image is returned at its own size, not the requested
                 // size.
                 return bitMap;
+            }
+            finally
+            {
+                ia.Dispose();
             }
         }
 
@@ -293,6 +301,10 @@ namespace DRAVEVIO.Robotics.Helper
             {
                 ExceptionHandler.HandleException("GRM", "MakeImageTransparent", ex);
                 return bitMap;
+            }
+            finally
+            {
+                ia.Dispose();
             }
         }
 
