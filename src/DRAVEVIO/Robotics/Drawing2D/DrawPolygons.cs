@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DRAVEVIO.Robotics.Drawing2D;
 using DRAVEVIO.Robotics.Safety;
 using DRAVEVIO.Robotics.Tps.Resources;
-using Z = DRAVEVIO.Robotics.Drawing2D.DrawPolygons;
 
 namespace DRAVEVIO.Robotics.Drawing2D
 {
@@ -198,8 +196,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 _vtxPolygonLower.Clear();
                 _vtxPolygonUpper.Clear();
 
-                Z.PolygonLimit limits;
-                limits = new PolygonLimit();
+                PolygonLimit limits = new PolygonLimit();
                 limits.Reset();
 
                 if (vtxVisible.Count > 0)
@@ -273,8 +270,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 _vtxPolygonLower.Clear();
                 _vtxPolygonUpper.Clear();
 
-                Z.PolygonLimit limits;
-                limits = new PolygonLimit();
+                PolygonLimit limits = new PolygonLimit();
                 limits.Reset();
 
                 if (vtxVisible.Count > 0)
@@ -340,8 +336,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 _vtxPolygonLower.Clear();
                 _vtxPolygonUpper.Clear();
 
-                Z.PolygonLimit limits;
-                limits = new PolygonLimit();
+                PolygonLimit limits = new PolygonLimit();
                 limits.Reset();
 
                 if (vtxVisible.Count > 0)
@@ -407,8 +402,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 _vtxPolygonLower.Clear();
                 _vtxPolygonUpper.Clear();
 
-                Z.PolygonLimit limits;
-                limits = new PolygonLimit();
+                PolygonLimit limits = new PolygonLimit();
                 limits.Reset();
 
                 if (vtxVisible.Count > 0)
