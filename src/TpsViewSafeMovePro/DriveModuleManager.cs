@@ -581,8 +581,7 @@ namespace TpsViewSafeMovePro
                 {
                     if (_robotTask != null)
                     {
-                        JointTarget target = _robotTask.GetJointTarget();
-                        return target;
+                        return _robotTask.GetJointTarget();
                     }
                 }
                 catch (Exception ex)

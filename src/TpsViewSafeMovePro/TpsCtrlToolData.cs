@@ -225,18 +225,18 @@ namespace TpsViewSafeMovePro
                     if (geometry is GeometrySphere)
                     {
                         lvi.SubItems.Add(GRM.GetString("TXT_SPHERE"));
-                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}", new object[] { GRM.GetString("TXT_RADIUS"), ((GeometrySphere)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_CENTER"), ((GeometrySphere)geometry).Center }));
+                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}", GRM.GetString("TXT_RADIUS"), ((GeometrySphere)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_CENTER"), ((GeometrySphere)geometry).Center));
                     }
                     else if (geometry is GeometryCapsule)
                     {
                         lvi.SubItems.Add(GRM.GetString("TXT_CAPSULE"));
-                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}, {4}: {5}", new object[] { GRM.GetString("TXT_RADIUS"), ((GeometryCapsule)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_START"), ((GeometryCapsule)geometry).Start, GRM.GetString("TXT_END"), ((GeometryCapsule)geometry).End }));
+                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}, {4}: {5}", GRM.GetString("TXT_RADIUS"), ((GeometryCapsule)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_START"), ((GeometryCapsule)geometry).Start, GRM.GetString("TXT_END"), ((GeometryCapsule)geometry).End));
 
                     }
                     else if (geometry is GeometryLozenge)
                     {
                         lvi.SubItems.Add(GRM.GetString("TXT_LOZENGE"));
-                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}", new object[] { GRM.GetString("TXT_RADIUS"), ((GeometryLozenge)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_POSE"), ((GeometryLozenge)geometry).Pose }));
+                        lvi.SubItems.Add(string.Format("{0}: {1}, {2}: {3}", GRM.GetString("TXT_RADIUS"), ((GeometryLozenge)geometry).Radius.ToString("F2", System.Globalization.CultureInfo.InvariantCulture), GRM.GetString("TXT_POSE"), ((GeometryLozenge)geometry).Pose));
                     }
                     _lsvToolGeometries.Items.Add(lvi);
                 }

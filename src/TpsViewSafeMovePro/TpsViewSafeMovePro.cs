@@ -236,7 +236,7 @@ namespace TpsViewSafeMovePro
 				// The configuration panel is opened by a message to the control panel rather than
 				// by creating a form here, so this view holds no reference to it and Deactivate
 				// and Uninstall do not touch it.
-				TafReflector.SendTafReflectorMessage( new TafReflectionMessage("CONTROL_PANEL", "SHOW_SCCP", (object)this) { Data = "SSC_TAB" } );
+				TafReflector.SendTafReflectorMessage( new TafReflectionMessage("CONTROL_PANEL", "SHOW_SCCP", this) { Data = "SSC_TAB" } );
 			}
 			catch ( Exception exception )
 			{

@@ -929,8 +929,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
             if (ssvIdx != -1)
             {
                 // Relies on the flag index matching the order of CurrentTool.Geometries.
-                object ssvObj = CurrentTool.Geometries[ssvIdx];
-                return ssvObj;
+                return CurrentTool.Geometries[ssvIdx];
             }
             return null;
         }

@@ -619,7 +619,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                  * The last vector will del from last to first point */
                
                 // Initialize the last edge
-                edgeVector[_vtxWorldPoints.Count - 1] = (Vector)_vtxWorldPoints[0] - (Vector)_vtxWorldPoints[_vtxWorldPoints.Count - 1];
+                edgeVector[_vtxWorldPoints.Count - 1] = _vtxWorldPoints[0] - _vtxWorldPoints[_vtxWorldPoints.Count - 1];
                 // While calculating find the largest distance edge along the X-axis
                 double dblEdgeValueX = System.Math.Abs(edgeVector[_vtxWorldPoints.Count - 1].X);
                 // The edge from the last vertex back to the first is the starting candidate.
@@ -629,7 +629,7 @@ namespace DRAVEVIO.Robotics.Drawing2D
                 {
                     // Edge i runs from vertex i to vertex i+1, e.g. points (0,0),(4,0),(4,2) give
                     // edge 0 = (4,0) and edge 1 = (0,2).
-                    edgeVector[i] = (Vector)_vtxWorldPoints[i + 1] - (Vector)_vtxWorldPoints[i];
+                    edgeVector[i] = _vtxWorldPoints[i + 1] - _vtxWorldPoints[i];
 
                     if(System.Math.Abs(edgeVector[i].X)>dblEdgeValueX)
                     {

@@ -243,64 +243,64 @@ namespace DRAVEVIO.Robotics.Drawing2D
                                 // which is why Width pairs with extent.Y and Height with extent.X.
                                 // The -Max terms follow the sign flips in GetRotatedWorldPoint.
                                 case 90:
-                                    ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Y), (double)(ScreenSize.Height / extent.X));
-                                    _pntZoomAllScreenOffset.X = -AreaLimits.Max.Y - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Y) / 2.0;
-                                    _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.X) / 2.0;
+                                    ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Y, ScreenSize.Height / extent.X);
+                                    _pntZoomAllScreenOffset.X = -AreaLimits.Max.Y - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                                    _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.X) / 2.0;
                                     break;
 
                                 case 180:
-                                    ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.X), (double)(ScreenSize.Height / extent.Y));
-                                    _pntZoomAllScreenOffset.X = -AreaLimits.Max.X - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.X) / 2.0;
-                                    _pntZoomAllScreenOffset.Y = -AreaLimits.Max.Y - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                                    ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.X, ScreenSize.Height / extent.Y);
+                                    _pntZoomAllScreenOffset.X = -AreaLimits.Max.X - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.X) / 2.0;
+                                    _pntZoomAllScreenOffset.Y = -AreaLimits.Max.Y - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.Y) / 2.0;
                                     break;
 
                                 case 270:
-                                    ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Y), (double)(ScreenSize.Height / extent.X));
-                                    _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Y) / 2.0;
-                                    _pntZoomAllScreenOffset.Y = -AreaLimits.Max.X - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.X) / 2.0;
+                                    ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Y, ScreenSize.Height / extent.X);
+                                    _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                                    _pntZoomAllScreenOffset.Y = -AreaLimits.Max.X - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.X) / 2.0;
                                     break;
 
                                 default:
-                                    ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.X), (double)(ScreenSize.Height / extent.Y));
+                                    ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.X, ScreenSize.Height / extent.Y);
                                     // This offset centres the area. The screen spans 640/0.256 =
                                     // 2500 world units, which is 500 more than the extent, so the
                                     // offset is Min.X - 250.
-                                    _pntZoomAllScreenOffset.X = AreaLimits.Min.X - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.X) / 2.0;
-                                    _pntZoomAllScreenOffset.Y = AreaLimits.Min.Y - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                                    _pntZoomAllScreenOffset.X = AreaLimits.Min.X - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.X) / 2.0;
+                                    _pntZoomAllScreenOffset.Y = AreaLimits.Min.Y - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.Y) / 2.0;
                                     break;
                             }
                             break;
 
                         case DrawingPlane.XZ:
                         case DrawingPlane.XZR:
-                            ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.X), (double)(ScreenSize.Height / extent.Z));
-                            _pntZoomAllScreenOffset.X = AreaLimits.Min.X - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.X) / 2.0;
-                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.Z) / 2.0;
+                            ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.X, ScreenSize.Height / extent.Z);
+                            _pntZoomAllScreenOffset.X = AreaLimits.Min.X - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.X) / 2.0;
+                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.Z) / 2.0;
                             break;
 
                         case DrawingPlane.YZ:
                         case DrawingPlane.YZR:
-                            ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Y), (double)(ScreenSize.Height / extent.Z));
-                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Y) / 2.0;
-                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.Z) / 2.0;
+                            ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Y, ScreenSize.Height / extent.Z);
+                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.Z) / 2.0;
                             break;
 
                         case DrawingPlane.XYT:
-                            ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Y), (double)(ScreenSize.Height / extent.X));
-                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Y) / 2.0;
-                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.X) / 2.0;
+                            ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Y, ScreenSize.Height / extent.X);
+                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.X) / 2.0;
                             break;
 
                         case DrawingPlane.XZT:
-                            ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Z), (double)(ScreenSize.Height / extent.X));
-                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Z - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Z) / 2.0;
-                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.X) / 2.0;
+                            ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Z, ScreenSize.Height / extent.X);
+                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Z - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Z) / 2.0;
+                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.X - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.X) / 2.0;
                             break;
 
                         case DrawingPlane.YZT:
-                            ZoomAllScaleFactor = 0.8 * Math.Min((double)(ScreenSize.Width / extent.Y), (double)(ScreenSize.Height / extent.Z));
-                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((((double)ScreenSize.Width) / ZoomAllScaleFactor) - extent.Y) / 2.0;
-                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((((double)ScreenSize.Height) / ZoomAllScaleFactor) - extent.Z) / 2.0;
+                            ZoomAllScaleFactor = 0.8 * Math.Min(ScreenSize.Width / extent.Y, ScreenSize.Height / extent.Z);
+                            _pntZoomAllScreenOffset.X = AreaLimits.Min.Y - ((ScreenSize.Width / ZoomAllScaleFactor) - extent.Y) / 2.0;
+                            _pntZoomAllScreenOffset.Y = AreaLimits.Min.Z - ((ScreenSize.Height / ZoomAllScaleFactor) - extent.Z) / 2.0;
                             break;
                     }
                     // The newly computed zoom-all values replace the current scale and pan. Any
@@ -367,27 +367,27 @@ namespace DRAVEVIO.Robotics.Drawing2D
                         {
                             Vector rotatedWorldPoint = GetRotatedWorldPoint(position);
                             screenX = (rotatedWorldPoint.X - ScreenOffset.X) * ScaleFactor;
-                            screenY = ((double)ScreenSize.Height) - ((rotatedWorldPoint.Y - Offset.Y) * ScaleFactor);
+                            screenY = ScreenSize.Height - ((rotatedWorldPoint.Y - Offset.Y) * ScaleFactor);
                             break;
                         }
                     case DrawingPlane.XZ:
                         screenX = (position.X - ScreenOffset.X) * ScaleFactor;
-                        screenY = ((double)ScreenSize.Height) - ((position.Z - Offset.Y) * ScaleFactor);
+                        screenY = ScreenSize.Height - ((position.Z - Offset.Y) * ScaleFactor);
                         break;
 
                     case DrawingPlane.YZ:
                         screenX = (position.Y - ScreenOffset.X) * ScaleFactor;
-                        screenY = ((double)ScreenSize.Height) - ((position.Z - Offset.Y) * ScaleFactor);
+                        screenY = ScreenSize.Height - ((position.Z - Offset.Y) * ScaleFactor);
                         break;
 
                     case DrawingPlane.XZR:
-                        screenX = ((double)ScreenSize.Width) - ((position.X - ScreenOffset.X) * ScaleFactor);
-                        screenY = ((double)ScreenSize.Height) - ((position.Z - Offset.Y) * ScaleFactor);
+                        screenX = ScreenSize.Width - ((position.X - ScreenOffset.X) * ScaleFactor);
+                        screenY = ScreenSize.Height - ((position.Z - Offset.Y) * ScaleFactor);
                         break;
 
                     case DrawingPlane.YZR:
-                        screenX = ((double)ScreenSize.Width) - ((position.Y - ScreenOffset.X) * ScaleFactor);
-                        screenY = ((double)ScreenSize.Height) - ((position.Z - Offset.Y) * ScaleFactor);
+                        screenX = ScreenSize.Width - ((position.Y - ScreenOffset.X) * ScaleFactor);
+                        screenY = ScreenSize.Height - ((position.Z - Offset.Y) * ScaleFactor);
                         break;
 
                     // The T planes have no Y flip: larger world values are drawn lower on the
