@@ -53,7 +53,7 @@ namespace TpsViewSafeMovePro.Tests
                     Assert.True(Shows(plan, Color.Gainsboro));                 // grid
                     Assert.True(Shows(plan, Color.CornflowerBlue));            // axis marker
 
-                    Click(view, "_mnuGridLines");                              // J13: overlays
+                    Click(view, "_mnuGridLines");                              // overlays
                     Assert.False(canvas.ShowGridLines);
                     Assert.False(Shows(Paint(canvas), Color.Gainsboro));
                     Click(view, "_mnuZoneText");
@@ -133,7 +133,7 @@ namespace TpsViewSafeMovePro.Tests
                     Assert.Equal(new Size(520, 280), canvas.Size);
                     Assert.False(Get<MenuItem>(view, "_mnuViewXYrotation").Enabled);
 
-                    // J11: the depth steps by 100 mm and a zone behind the plane is cut away.
+                    // The depth steps by 100 mm and a zone behind the plane is cut away.
                     double depth = Transform.Depth3D.Y;
                     Click(view, "_btnDepthUp");
                     Assert.Equal(100, System.Math.Abs(Transform.Depth3D.Y - depth));
